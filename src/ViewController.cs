@@ -1,0 +1,1354 @@
+using System;
+using System.IO;
+using System.ComponentModel;
+using AppKit;
+using Foundation;
+using Aspose.Email.Storage.Pst;
+
+namespace MacMBoxExport
+{
+	public partial class ViewController : NSViewController
+	{
+        // Tab 31 filter selection code
+
+        public Boolean GetTab3Filters()
+        {
+            // Counts the ticked sub-filters so that turning on advanced settings with none of them
+            // ticked is rejected below.
+            int t31c_selected_count = 0;
+            var t31c_button_state = Tab31Check1.State;
+
+            if (t31c_button_state == NSCellStateValue.On)
+            {
+                T31C = true;
+
+                if (Tab31Check1DateRangeCheck.State == NSCellStateValue.On)
+                {
+                    t31c_selected_count++;
+                    T31C1 = true;
+                    // The chosen dates are read once here and stored in nsDate1 and nsDate2 for
+                    // later use by CheckMessageSave.
+                    GetTab31Date(ref nsDate1, ref nsDate2);
+                }
+                else
+                {
+                    T31C1 = false;
+                }
+
+                if (Tab31Check1FromCheck.State == NSCellStateValue.On)
+                {
+                    t31c_selected_count++;
+                    T31C2 = true;
+                    strFromCtrl = Tab31Check1FromText.StringValue;
+                    // A ticked text filter with an empty field stops validation at the first such
+                    // box; the flags of the boxes after it keep their earlier values.
+                    if (strFromCtrl.Length == 0)
+                    {
+                        NSAlert alert = new NSAlert()
+                        {
+                            AlertStyle = NSAlertStyle.Warning,
+                            Icon = NSImage.ImageNamed(NSImageName.StatusPartiallyAvailable),
+                            MessageText = "Data Missing",
+                            InformativeText = "You have selected \"From\" filter but you have not entered any \"From\" data."
+                        };
+                        alert.RunModal();
+                        return false;
+                    }
+                }
+                else
+                {
+                    T31C2 = false;
+                }
+
+                if (Tab31Check1ToCheck.State == NSCellStateValue.On)
+                {
+                    t31c_selected_count++;
+                    T31C3 = true;
+                    strToCtrl = Tab31Check1ToText.StringValue;
+                    if (strToCtrl.Length == 0)
+                    {
+                        NSAlert alert = new NSAlert()
+                        {
+                            AlertStyle = NSAlertStyle.Warning,
+                            Icon = NSImage.ImageNamed(NSImageName.StatusPartiallyAvailable),
+                            MessageText = "Data Missing",
+                            InformativeText = "You have selected \"To\" filter but you have not entered any \"To\" data."
+                        };
+                        alert.RunModal();
+                        return false;
+                    }
+                }
+                else
+                {
+                    T31C3 = false;
+                }
+
+                if (Tab31Check1SubCheck.State == NSCellStateValue.On)
+                {
+                    t31c_selected_count++;
+                    T31C4 = true;
+                    strSubCtrl = Tab31Check1SubText.StringValue;
+                    if (strSubCtrl.Length == 0)
+                    {
+                        NSAlert alert = new NSAlert()
+                        {
+                            AlertStyle = NSAlertStyle.Warning,
+                            Icon = NSImage.ImageNamed(NSImageName.StatusPartiallyAvailable),
+                            MessageText = "Data Missing",
+                            InformativeText = "You have selected \"Subject\" filter but you have not entered any \"Subject\" data."
+                        };
+                        alert.RunModal();
+                        return false;
+                    }
+                }
+                else
+                {
+                    T31C4 = false;
+                }
+
+                if (Tab31Check1ExFolCheck.State == NSCellStateValue.On)
+                {
+                    t31c_selected_count++;
+                    T31C5 = true;
+                    
+                    strExFolCtrl = Tab31Check1ExFolText.StringValue;
+                    if (strExFolCtrl.Length == 0)
+                    {
+                        NSAlert alert = new NSAlert()
+                        {
+                            AlertStyle = NSAlertStyle.Warning,
+                            Icon = NSImage.ImageNamed(NSImageName.StatusPartiallyAvailable),
+                            MessageText = "Data Missing",
+                            InformativeText = "You have selected \"Exclude folders\" filter but you have not entered any \"Exclude folders\" data."
+                        };
+                        alert.RunModal();
+                        return false;
+                    }
+                    else
+                        FillExcludeFolderList();
+                    
+                }
+                else
+                {
+                    T31C5 = false;
+                }
+                if (Tab31Check1ExEmFolCheck.State == NSCellStateValue.On)
+                {
+                    t31c_selected_count++;
+                    T31C6 = true;
+
+                }
+                else
+                {
+                    T31C6 = false;
+                }
+                if (Tab31Check1ExAttCheck.State == NSCellStateValue.On)
+                {
+                    t31c_selected_count++;
+                    T31C7 = true;
+
+                }
+                else
+                {
+                    T31C7 = false;
+                }
+                if (Tab31Check1InAttCheck.State == NSCellStateValue.On)
+                {
+                    t31c_selected_count++;
+                    T31C8 = true;
+
+                }
+                else
+                {
+                    T31C8 = false;
+                }
+            }
+            else
+            {
+                // With advanced settings off, the individual flags T31C1 to T31C8 are left as they
+                // were, so callers have to check T31C first.
+                T31C = false;
+            }
+
+            // The "at least one filter" rule applies only when advanced settings are on.
+            if ((t31c_selected_count == 0) && (T31C == true))
+            {
+                NSAlert alert = new NSAlert()
+                {
+                    AlertStyle = NSAlertStyle.Warning,
+                    Icon = NSImage.ImageNamed(NSImageName.StatusPartiallyAvailable),
+                    MessageText = "Data Missing",
+                    InformativeText = "You have not selected any filter. Please select atleast one filter. If you don't want to use filters, please unselect \"Use advance settings for selective saving\""
+                };
+                alert.RunModal();
+                return false;
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Turns the year, month name and day pop-ups into start and end dates; on a parse error or
+        /// an invalid day such as 31 Feb the exception is logged, and SD or ED keeps its earlier
+        /// value.
+        /// </summary>
+        public void GetTab31Date(ref DateTime SD, ref DateTime ED)
+        {
+            try
+            {
+                int iYear = Int32.Parse(SYear.SelectedItem.Title);
+                int iMonth = 1;
+
+                // A title not in the list falls back to January, since iMonth starts at 1.
+                switch (SMonth.SelectedItem.Title)
+                {
+                    case "Jan":
+                        iMonth = 1; break;
+                    case "Feb":
+                        iMonth = 2; break;
+                    case "Mar":
+                        iMonth = 3; break;
+                    case "Apr":
+                        iMonth = 4; break;
+                    case "May":
+                        iMonth = 5; break;
+                    case "Jun":
+                        iMonth = 6; break;
+                    case "Jul":
+                        iMonth = 7; break;
+                    case "Aug":
+                        iMonth = 8; break;
+                    case "Sep":
+                        iMonth = 9; break;
+                    case "Oct":
+                        iMonth = 10; break;
+                    case "Nov":
+                        iMonth = 11; break;
+                    case "Dec":
+                        iMonth = 12; break;
+                }
+
+                int iDay = Int32.Parse(SDate.SelectedItem.Title);
+
+                SD = new DateTime(iYear, iMonth, iDay);
+
+                iYear = Int32.Parse(EYear.SelectedItem.Title);
+                iMonth = 1;
+
+                switch (EMonth.SelectedItem.Title)
+                {
+                    case "Jan":
+                        iMonth = 1; break;
+                    case "Feb":
+                        iMonth = 2; break;
+                    case "Mar":
+                        iMonth = 3; break;
+                    case "Apr":
+                        iMonth = 4; break;
+                    case "May":
+                        iMonth = 5; break;
+                    case "Jun":
+                        iMonth = 6; break;
+                    case "Jul":
+                        iMonth = 7; break;
+                    case "Aug":
+                        iMonth = 8; break;
+                    case "Sep":
+                        iMonth = 9; break;
+                    case "Oct":
+                        iMonth = 10; break;
+                    case "Nov":
+                        iMonth = 11; break;
+                    case "Dec":
+                        iMonth = 12; break;
+                }
+
+                iDay = Int32.Parse(EDate.SelectedItem.Title);
+
+                ED = new DateTime(iYear, iMonth, iDay);
+
+            }
+            catch (Exception ex)
+            {
+                var strErr = String.Format("{0} exception caught", ex);
+                Log.WriteErrorLog(" " + strErr + " in GT3D01");
+            }
+        }
+
+        public Boolean CheckMessageSave(String strFromMailMessage, String strToMailMessage, String strSubMailMessage, 
+                                        DateTime dtTimeMailMessage)
+        {
+            String strSubMailMessageMod = strSubMailMessage;
+            // The message fields may be null; a null field reaches a Length check inside its
+            // filter's try block and that filter then counts as selected but unmatched.
+            String strFromMailMessageMod = String.Empty;
+            try
+            {
+                strFromMailMessageMod = strFromMailMessage;
+            }
+            catch
+            {
+                // do nothing;
+            }
+            String strToMailMessageMod = String.Empty;
+            try
+            {
+                strToMailMessageMod = strToMailMessage;
+            }
+            catch
+            {
+                // do nothing;
+            }
+            DateTime dtTimeMailMessageMod = dtTimeMailMessage;
+            // The comparison is against the text of DateTime.MinValue as rendered by the current
+            // culture, and every branch assigns the same value, so the copy is the same whichever
+            // way it goes.
+            if (dtTimeMailMessage.ToString() != @"01-01-0001 00:00:00")
+                dtTimeMailMessageMod = dtTimeMailMessage;
+            else
+                dtTimeMailMessageMod = dtTimeMailMessage;
+
+            int tot = 0;
+            int tot2 = 0;
+            try
+            {
+                try
+                {
+                    // Each filter block has its own catch so that a failure in one, such as a null
+                    // field, still lets the later filters be tested.
+                    if (T31C4 == true)
+                    {
+                        tot++;
+
+                        // clean up subject before compare
+
+                        if (strSubMailMessageMod.Length > 0)
+                        {
+                            // Trim returns a new string and the result is dropped, so leading and
+                            // trailing spaces stay in the text that is compared.
+                            strSubMailMessageMod.Trim();
+                            // The same characters become '_' in subject, From and To before
+                            // matching, so a typed filter holding one of them, such as "Re:", can
+                            // never match.
+                            strSubMailMessageMod = strSubMailMessageMod.Replace(':', '_');
+                            strSubMailMessageMod = strSubMailMessageMod.Replace('*', '_');
+                            strSubMailMessageMod = strSubMailMessageMod.Replace('?', '_');
+                            strSubMailMessageMod = strSubMailMessageMod.Replace('>', '_');
+                            strSubMailMessageMod = strSubMailMessageMod.Replace('<', '_');
+                            strSubMailMessageMod = strSubMailMessageMod.Replace('|', '_');
+                            strSubMailMessageMod = strSubMailMessageMod.Replace('\"', '_');
+                            strSubMailMessageMod = strSubMailMessageMod.Replace('\\', '_');
+                            strSubMailMessageMod = strSubMailMessageMod.Replace('/', '_');
+                            strSubMailMessageMod = strSubMailMessageMod.Replace('\t', '_');
+                            strSubMailMessageMod = strSubMailMessageMod.Replace('\n', '_');
+                        }
+
+                        String strSubjectLocal = strSubCtrl;
+
+                        if ((strSubMailMessageMod.Length > 0) && (strSubjectLocal.Length > 0))
+                        {
+                            // A case-insensitive substring test; the filter text only has to
+                            // appear somewhere in the field.
+                            if (strSubMailMessageMod.ToLower().IndexOf(strSubjectLocal.ToLower(), 0) != -1)
+                                tot2++;
+                        }
+                    }
+                }
+                catch
+                {
+                    // empty, do nothing
+                }
+
+                try
+                {
+
+                    if (T31C2 == true)
+                    {
+                        tot++;
+
+                        // clean up from before compare
+
+                        if (strFromMailMessageMod.Length > 0)
+                        {
+                            strFromMailMessageMod.Trim();
+                            strFromMailMessageMod = strFromMailMessageMod.Replace(':', '_');
+                            strFromMailMessageMod = strFromMailMessageMod.Replace('*', '_');
+                            strFromMailMessageMod = strFromMailMessageMod.Replace('?', '_');
+                            strFromMailMessageMod = strFromMailMessageMod.Replace('>', '_');
+                            strFromMailMessageMod = strFromMailMessageMod.Replace('<', '_');
+                            strFromMailMessageMod = strFromMailMessageMod.Replace('|', '_');
+                            strFromMailMessageMod = strFromMailMessageMod.Replace('\"', '_');
+                            strFromMailMessageMod = strFromMailMessageMod.Replace('\\', '_');
+                            strFromMailMessageMod = strFromMailMessageMod.Replace('/', '_');
+                            strFromMailMessageMod = strFromMailMessageMod.Replace('\t', '_');
+                            strFromMailMessageMod = strFromMailMessageMod.Replace('\n', '_');
+                        }
+
+                        String strFromNSLocal = strFromCtrl;
+                        if ((strFromMailMessageMod.Length > 0) && (strFromNSLocal.Length > 0))
+                        {
+                            if (strFromMailMessageMod.ToLower().IndexOf(strFromNSLocal.ToLower(), 0) != -1)
+                                tot2++;
+
+                        }
+                    }
+                }
+                catch
+                {
+                    // empty, do nothing
+                }
+                try
+                {
+                    if (T31C3 == true)
+                    {
+                        tot++;
+                        // clean up to before compare
+
+                        if (strToMailMessageMod.Length > 0)
+                        {
+                            strToMailMessageMod.Trim();
+                            strToMailMessageMod = strToMailMessageMod.Replace(':', '_');
+                            strToMailMessageMod = strToMailMessageMod.Replace('*', '_');
+                            strToMailMessageMod = strToMailMessageMod.Replace('?', '_');
+                            strToMailMessageMod = strToMailMessageMod.Replace('>', '_');
+                            strToMailMessageMod = strToMailMessageMod.Replace('<', '_');
+                            strToMailMessageMod = strToMailMessageMod.Replace('|', '_');
+                            strToMailMessageMod = strToMailMessageMod.Replace('\"', '_');
+                            strToMailMessageMod = strToMailMessageMod.Replace('\\', '_');
+                            strToMailMessageMod = strToMailMessageMod.Replace('/', '_');
+                            strToMailMessageMod = strToMailMessageMod.Replace('\t', '_');
+                            strToMailMessageMod = strToMailMessageMod.Replace('\n', '_');
+
+                        }
+
+                        String strToLocal = strToCtrl;
+
+                        if ((strToMailMessageMod.Length > 0) && (strToLocal.Length > 0))
+                        {
+                            if (strToMailMessageMod.ToLower().IndexOf(strToLocal.ToLower(), 0) != -1)
+                                tot2++;
+
+                        }
+                    }
+                }
+                catch
+                {
+                    // empty, do nothing
+                }
+                try
+                {
+                    if (T31C1 == true)
+                    {
+                        tot++;
+
+                        //check if the data lies between the given dates
+                        DateTime cd1 = new DateTime(nsDate1.Year, nsDate1.Month, nsDate1.Day);
+                        DateTime cd = new DateTime(dtTimeMailMessageMod.Year, dtTimeMailMessageMod.Month, dtTimeMailMessageMod.Day);
+
+                        // The start day is inclusive and the end day exclusive; with a range of 1
+                        // Mar to 5 Mar, a message from 5 Mar fails the test and one from 4 Mar
+                        // passes.
+                        if (DateTime.Compare(cd, cd1) >= 0)
+                        {
+                            DateTime cd2 = new DateTime(nsDate2.Year, nsDate2.Month, nsDate2.Day);
+
+
+                            if (DateTime.Compare(cd, cd2) < 0)
+                            {
+                                tot2++;
+                            }
+                        }
+                    }
+                }
+                catch
+                {
+                    // empty, do nothing
+                }
+            }
+            catch
+            {
+                // empty, do nothing
+            }
+
+            // No supported filter was active (only date, From, To and Subject are counted here),
+            // so the message is not kept.
+            if (tot == 0)
+                return false;
+
+            // Filters are OR'ed: one matching filter out of any number selected is enough to keep
+            // the message, so From "a" and Subject "b" keeps a message that matches only "b".
+            if (tot2 >= 1) 
+                return true;
+
+            return false;
+           
+        }
+
+        public override void ViewDidLoad()
+        {
+            try
+            {
+                // The root node uses id 101, which FillDataforTab2 uses as the parent id for
+                // top-level entries, and new ids start from 102.
+                nodeTree = new Node("Root", "Root", 101, 0, 0, 0, 0);
+                nodeTree.Parent = null;
+                nodeTree.State = 2;
+
+                base.ViewDidLoad();
+            }
+            catch (Exception e)
+            {
+                var strErr = String.Format("{0} exception caught", e);
+                Log.WriteErrorLog(" " + strErr + " in VC.ViewDidLoad func");
+            }
+
+        }
+
+        public void SetWindowTitle(String strTitle)
+        {
+            try
+            {
+                View.Window.Title = strTitle;
+
+            }
+            catch (Exception e)
+            {
+                var strErr = String.Format("{0} exception caught", e);
+                Log.WriteErrorLog(" " + strErr + " in VC.SetWindowTitle func");
+            }
+
+        }
+
+        /// <summary>
+        /// Returns the Thunderbird "Local Folders" path or the text "Not Found"; TBInstallFlag ends
+        /// at 0 only when a profile folder was found, otherwise it stays 1.
+        /// </summary>
+        public String FindThunderbirdPath()
+        {
+            String xReturnPath = "Not Found";
+            TBInstallFlag = 1;
+
+            try
+            {
+                String tempTBProfile = @"~/";
+                String tempThunderbirdFolderName = String.Empty;
+                String xPath11 = System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile);
+                tempTBProfile = xPath11 + "/Library/Thunderbird/Profiles";
+
+                try
+                {
+                    String xPath12 = xPath11 + "/Library/Thunderbird/profiles.ini";
+
+                    using (StreamReader reader = new StreamReader(xPath12))
+                    {
+                        // profiles.ini is read by position: the second line is taken to be
+                        // "Default=Profiles/<name>"; a missing file or a different layout leaves
+                        // the name empty, so the fallback search is used.
+                        reader.ReadLine();
+                        tempThunderbirdFolderName = reader.ReadLine();
+                        tempThunderbirdFolderName = tempThunderbirdFolderName.Replace("Default=Profiles/", "");
+                    }
+
+                }
+                catch
+                {
+                }
+
+                var dinfoTB = new DirectoryInfo(tempTBProfile);
+                var tempTBFinal = String.Empty;
+
+
+                // 1st attempt: attempt to base the path on the profile's default
+                if (Directory.Exists(tempTBProfile + "/" + tempThunderbirdFolderName) && (tempThunderbirdFolderName.Length > 0))
+                {
+                    tempTBFinal = tempTBProfile + "/" + tempThunderbirdFolderName;
+
+                }
+                else
+                {       // default path fail, look for a *.default folder 
+                    // The first folder whose name ends in ".default" wins; enumeration order is up
+                    // to the file system, so with several profiles the choice is not fixed.
+                    foreach (var info in dinfoTB.EnumerateDirectories())
+                    {
+                        if (info.Name.EndsWith(".default"))
+                        {
+                            tempTBFinal = info.FullName;
+                            break;
+                        }
+                    }
+                }
+
+                if (tempTBFinal.Length > 0)
+                {
+                    TBInstallFlag = 0;
+                    tempTBFinal = tempTBFinal + "/Mail/Local Folders";
+                    xReturnPath = tempTBFinal;
+                }
+
+                return xReturnPath;
+            }
+            catch (Exception e)
+            {
+                var strErr = String.Format("{0} exception caught", e);
+                Log.WriteErrorLog(" " + strErr + " in VC.FTBP01");
+                return xReturnPath;
+            }
+
+        }
+
+        public override NSObject RepresentedObject
+        {
+            get
+            {
+                return base.RepresentedObject;
+            }
+            set
+            {
+                base.RepresentedObject = value;
+            }
+        }
+
+        /// <summary>
+        /// A substring match: any entry that contains fileName counts, so "a.pst" also matches
+        /// "/x/data.pst".
+        /// </summary>
+        public Boolean FindFileInInputList(String fileName)
+        {
+            try
+            {
+
+                Boolean bReturn = true;
+
+                if (inputList.Count == 0)
+                    bReturn = false;
+
+                if (inputList.Find(x => x.Contains(fileName)) == null)
+                    bReturn = false;
+
+                return bReturn;
+            }
+            catch (Exception e)
+            {
+                var strErr = String.Format("{0} exception caught", e);
+                Log.WriteErrorLog(" " + strErr + " in VC.FindFileInInputList func");
+                return false;
+
+            }
+        }
+
+
+        /// <summary>
+        /// An exact, case-sensitive match on the whole entry.
+        /// </summary>
+        public Boolean FindFileInInputListFin(String fileName)
+        {
+            try
+            {
+
+                Boolean bReturn = true;
+
+                if (inputListFin.Count == 0)
+                    bReturn = false;
+
+                if (inputListFin.Find(x => x == fileName) == null)
+                    bReturn = false;
+
+                return bReturn;
+            }
+            catch (Exception e)
+            {
+                var strErr = String.Format("{0} exception caught", e);
+                Log.WriteErrorLog(" " + strErr + " in VC.FindFileInInputListFin func");
+                return false;
+
+            }
+        }
+
+        public void ShowAlert()
+        {
+            NSAlert alert = new NSAlert()
+            {
+                AlertStyle = NSAlertStyle.Critical,
+                Icon = NSImage.ImageNamed(NSImageName.StatusPartiallyAvailable),
+                MessageText = "Ctitical error in initializing page 2 data.",
+
+            };
+            alert.RunModal();
+        }
+
+        public void ShowAlertNoValidInput() 
+        {
+            NSAlert alert = new NSAlert()
+            {
+                AlertStyle = NSAlertStyle.Critical,
+                Icon = NSImage.ImageNamed(NSImageName.StatusPartiallyAvailable),
+                MessageText = "No valid pst/ost file found.",
+
+            };
+            alert.RunModal();
+        }
+
+        /// <summary>
+        /// Runs on a worker thread, so all UI work is queued to the main thread; the result codes
+        /// are 1 for an error, 2 for no usable pst/ost input, and 0 for success, which alone
+        /// enables Next.
+        /// </summary>
+        private void bkThreadTab1Next_DoWork(object sender, DoWorkEventArgs e)
+        {
+            try
+            {
+                int xReturn = FillDataforTab2();
+                if (xReturn == 1)
+                {
+                    this.BeginInvokeOnMainThread(ShowAlert);
+                    this.BeginInvokeOnMainThread(Tab2StopBusyCursor);
+                    this.BeginInvokeOnMainThread(Tab2UIStatusUpdatePostOLMScan);
+
+                }
+                else
+                {
+                    if (xReturn == 2)
+                    {
+                        this.BeginInvokeOnMainThread(ShowAlertNoValidInput);
+                        this.BeginInvokeOnMainThread(Tab2StopBusyCursor);
+                        this.BeginInvokeOnMainThread(Tab2UIStatusUpdatePostOLMScan);
+
+
+                    }
+                    else
+                    {
+                        this.BeginInvokeOnMainThread(Tab2StopBusyCursor);
+                        this.BeginInvokeOnMainThread(EnableNextButton);
+                        this.BeginInvokeOnMainThread(Tab2UIStatusUpdatePostOLMScan);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                this.BeginInvokeOnMainThread(Tab2StopBusyCursor);
+                this.BeginInvokeOnMainThread(Tab2UIStatusUpdatePostOLMScan);
+                var strErr = String.Format("{0} exception caught", ex);
+                Log.WriteErrorLog(" " + strErr + " in VC.bkThreadTab1Next_DoWork func");
+            }
+
+        }
+
+        public void EnableNextButton() 
+        {
+            try
+            {
+                NextButton.Enabled = true;
+            }
+            catch (Exception ex)
+            {
+                var strErr = String.Format("{0} exception caught", ex);
+                Log.WriteErrorLog(" " + strErr + " in VC.EnableNextButton func");
+            }
+        }
+
+        /// <summary>
+        /// Rebuilds the tree below nodeTree from inputList. Entries ending in "_D" are directories,
+        /// searched recursively for .pst/.ost files; other entries are single files. Pid grows by
+        /// one for each node created so ids stay unique within a run.
+        /// </summary>
+        public int FillDataforTab2()
+        {
+            try
+            {
+                nodeTree.NodeList.Clear();
+                nodeTree.State = 2;
+
+                inputOSTFilesList.Clear();
+
+                inputOLMFilesRootList.Clear();
+
+                TotXMLFilesInOLMCountList.Clear();
+                TotFolderCountList.Clear();
+
+                inputListFinRoot.Clear();
+
+                long Pid = 102;
+
+                long PidParent = 101;
+                long PidItem = 0;
+                foreach (var inp in inputList)
+                {
+                    if (Tab2StopFlag == 1)
+                        break;
+
+                    // The "_D" suffix marks a directory; the two characters are cut off to get the
+                    // real path, so "/Users/me/Mail_D" becomes "/Users/me/Mail".
+                    if (inp.EndsWith("_D", StringComparison.Ordinal)) // Directory
+                    {
+                        int strLen = inp.Length;
+                        String SubStrRemove = inp.Remove(strLen - 2);
+                        String sPattern = "*.*";
+                        var files = Directory.EnumerateFiles(SubStrRemove, sPattern, SearchOption.AllDirectories);
+
+                        Node node999 = new Node(SubStrRemove, SubStrRemove, Pid, PidParent, 1, 0, 0);
+                        if (node999 == null)
+                        {
+                            NSAlert alert111 = new NSAlert()
+                            {
+                                AlertStyle = NSAlertStyle.Critical,
+                                Icon = NSImage.ImageNamed(NSImageName.StatusPartiallyAvailable),
+                                MessageText = "Memory allocation error during dir1 Tree creation.",
+                            };
+                            alert111.RunModal();
+
+                            var strErr = "FileInfo: " + SubStrRemove + " Memory allocation error in VC.FillDataForTab2-1 func";
+                            Log.WriteErrorLog(strErr);
+
+                            return 1;
+
+
+
+                        }
+                        node999.Parent = nodeTree;
+                        node999.State = 2;
+                        nodeTree.NodeList.Add(node999);
+
+                        PidItem = Pid;
+                        Pid++;
+
+                        long Pid201 = PidItem;
+                        Node node201 = node999;
+                       
+                        foreach (string file in files)
+                        {
+                            try
+                            {
+                                if (Tab2StopFlag == 1)
+                                    break;
+                                // The extension test is a case-insensitive LastIndexOf, so any
+                                // path that contains ".pst" or ".ost" anywhere, not only at the
+                                // end, passes this filter.
+                                int iDot1 = file.LastIndexOf(@".pst", StringComparison.CurrentCultureIgnoreCase);
+                                int iDot2 = file.LastIndexOf(@".ost", StringComparison.CurrentCultureIgnoreCase);
+
+                                if ((iDot1 == -1) && (iDot2 == -1))
+                                    continue;
+                                FileInfo fileInfo = new FileInfo(file);
+
+                                // Empty data files are skipped and never added to the tree.
+                                if (fileInfo.Length <= 0)
+                                    continue;
+
+                                Node SuperNode31 = nodeTree;
+                                int iFoundIndex3 = 0;
+                                // When an earlier file already built part of this folder chain,
+                                // only the missing levels are added below the node that was found,
+                                // starting at iFoundIndex3.
+                                int isFound30 = FindNode(ref SuperNode31, SubStrRemove, file, ref iFoundIndex3);
+
+                               
+                                Node node202 = node201;
+                                // The relative path after the chosen directory, split on '/'; the
+                                // last element is the file name, which is why both loops stop at
+                                // Length - 1.
+                                string[] stringSeparators = getSubDirInfo(SubStrRemove, file);
+                                if (stringSeparators == null)
+                                    return 1;
+                                int iLen = stringSeparators.Length;
+
+                                if (isFound30 == 1)
+                                {
+                                    PidItem = Pid201;
+                                    node201 = SuperNode31;
+                                    for (int i1 = iFoundIndex3; i1 < stringSeparators.Length - 1; i1++)
+                                    {
+                                        node202 = new Node(stringSeparators[i1], stringSeparators[i1], Pid, PidItem, 1, 0, 0);
+                                        if (node202 == null)
+                                        {
+                                            NSAlert alert11 = new NSAlert()
+                                            {
+                                                AlertStyle = NSAlertStyle.Critical,
+                                                Icon = NSImage.ImageNamed(NSImageName.StatusPartiallyAvailable),
+                                                MessageText = "Memory allocation error during dir2 Tree creation.",
+                                            };
+                                            alert11.RunModal();
+
+                                            var strErr = "FileInfo1: " + SubStrRemove + "FileInfo2: " + file + " Memory allocation error in VC.FillDataForTab2-2 func";
+                                            Log.WriteErrorLog(strErr);
+
+                                            return 1;
+                                        }
+                                        node202.State = 2;
+                                        node202.Parent = node201;
+
+                                        node201.NodeList.Add(node202);
+
+                                        PidItem = Pid;
+                                        Pid++;
+
+                                        node201 = node202;
+                                    }
+                                }
+                                else
+                                {
+                                    PidItem = Pid201;
+                                    node201 = node999;
+                                    for (int i1 = 0; i1 < iLen - 1; i1++)
+                                    {
+                                        if (stringSeparators[i1] == fileInfo.Name)
+                                            break;
+
+
+                                        node202 = new Node(stringSeparators[i1], stringSeparators[i1], Pid, PidItem, 1, 0, 0);
+                                        if (node202 == null)
+                                        {
+                                            NSAlert alert11 = new NSAlert()
+                                            {
+                                                AlertStyle = NSAlertStyle.Critical,
+                                                Icon = NSImage.ImageNamed(NSImageName.StatusPartiallyAvailable),
+                                                MessageText = "Memory allocation error during dir3 Tree creation.",
+                                            };
+                                            alert11.RunModal();
+
+                                            var strErr = "FileInfo1: " + SubStrRemove + "FileInfo2: " + file + " Memory allocation error in VC.FillDataForTab2-3 func";
+                                            Log.WriteErrorLog(strErr);
+
+                                            return 1;
+                                        }
+
+                                        node202.State = 2;
+                                        node202.Parent = node201;
+
+                                        node201.NodeList.Add(node202);
+
+                                        PidItem = Pid;
+                                        Pid++;
+
+                                        node201 = node202;
+
+                                    }
+
+                                }
+                                
+                                // Reset for each file; FillTreeFromOSTFile adds one for each
+                                // subfolder, and the total is stored in TotFolderCountList at the
+                                // same index as this file in inputOSTFilesList.
+                                iTotFoldersCountInOST = 1;
+
+                                // The index given to the node is inputOSTFilesList.Count before
+                                // the add below, so it equals the position this file will take in
+                                // that list.
+                                Node nodeLeaf = new Node(fileInfo.Name, file, Pid, PidItem, 1, inputOSTFilesList.Count, 0);
+                                
+                                if (nodeLeaf == null)
+                                {
+                                    NSAlert alert11 = new NSAlert()
+                                    {
+                                        AlertStyle = NSAlertStyle.Critical,
+                                        Icon = NSImage.ImageNamed(NSImageName.StatusPartiallyAvailable),
+                                        MessageText = "Memory allocation error during dir4 Tree creation.",
+                                    };
+                                    alert11.RunModal();
+                                    
+                                    var strErr = String.Format(" Memory allocation error in VC.FillDataForTab2-4 func");
+                                    Log.WriteErrorLog(strErr);
+
+                                    return 1;
+                                }
+
+
+
+                                nodeLeaf.State = 2;
+                                nodeLeaf.Parent = node202;
+                                Node node888 = null;
+
+
+                                try
+                                {
+                                    PersonalStorage pst = PersonalStorage.FromFile(file, false);
+                                    FolderInfo folderInfo = pst.RootFolder;
+                                    String strTolder = folderInfo.DisplayName;
+                                    // A root with no display name is passed on as "Root", which
+                                    // makes FillTreeFromOSTFile reset strSuperRoot; the shown
+                                    // label still uses the real, empty name.
+                                    if (strTolder.Length <= 0)
+                                        strTolder = "Root";
+
+                                    iTotFoldersCountInOST = 1;
+                                    int itemsCnt = folderInfo.ContentCount;
+
+                                    String tolder = folderInfo.DisplayName;
+                                    tolder = tolder + " (" + itemsCnt.ToString() + ")";
+
+                                    String fName1 = strTolder;
+
+                                    node888 = new Node(tolder, fName1, 0, 0, 2, inputOSTFilesList.Count, itemsCnt);
+
+
+                                    if (node888 == null)
+                                    {
+
+                                        var strErr = String.Format(" Memory allocation error in VC.FDFT05");
+                                        Log.WriteErrorLog(strErr);
+
+                                        return 1;
+                                    }
+
+                                    node888.State = 2;
+                                    node888.Parent = nodeLeaf;
+
+                                    nodeLeaf.leaf.Add(node888);
+
+                                    FillTreeFromOSTFile(file, folderInfo, pst, node888, ref Pid, strTolder, 1);
+                                    if (node202 == null)
+                                        Log.WriteErrorLog("Null reference for " + file + " in VC.FillDataForTab2-4 func");
+
+                                    // The leaf is linked into the tree only after its folders were
+                                    // read without an exception; a file that cannot be opened is
+                                    // logged and left out of the tree and the lists.
+                                    node202.NodeList.Add(nodeLeaf);
+
+                                    TotFolderCountList.Add(iTotFoldersCountInOST);
+
+
+                                    // The first character of each entry records its origin: "1"
+                                    // for a file found in a directory and "2" for a file given
+                                    // directly; the path follows it.
+                                    string xStr1 = "1";
+                                    xStr1 += file;
+
+                                    inputOSTFilesList.Add(xStr1);
+
+                                    // For directory input the directory is recorded once for each
+                                    // file, so inputListFinRoot stays parallel to
+                                    // inputOSTFilesList.
+                                    inputListFinRoot.Add(SubStrRemove);
+
+                                    
+                                }
+                                catch (Exception ex)
+                                {
+                                    var strErr = String.Format("{0} exception caught", ex);
+                                    Log.WriteErrorLog(" " + strErr + " in VC.FillDataforTab2-7 func");
+                                    continue;
+                                }
+
+                                // The refresh is queued once for each added file so the tree grows
+                                // on screen while scanning continues.
+                                this.BeginInvokeOnMainThread(RefreshTab2);
+
+                            }
+                            catch (Exception e)
+                            {
+                                var strErr = String.Format("{0} exception caught", e);
+                                Log.WriteErrorLog(" " + strErr + " in VC.FillDataforTab2-8 func");
+
+                            }
+
+                        }
+                    }
+                    else //pst, ost. Standalone file given in input, not directory
+                    {
+                        FileInfo fileInfo = new FileInfo(inp);
+
+                        if (((fileInfo.Extension.ToLower() == ".ost") || (fileInfo.Extension.ToLower() == ".pst")) && (fileInfo.Length > 0))
+                        {
+                            iTotFoldersCountInOST = 1;
+                            Node node888 = null;
+
+                            Node nodeLeaf = new Node(inp, inp, Pid, PidParent, 2, inputOSTFilesList.Count, 0);
+                            if (nodeLeaf == null)
+                            {
+                                NSAlert alert11 = new NSAlert()
+                                {
+                                    AlertStyle = NSAlertStyle.Critical,
+                                    Icon = NSImage.ImageNamed(NSImageName.StatusPartiallyAvailable),
+                                    MessageText = "Memory allocation error during files Tree creation.",
+                                };
+                                alert11.RunModal();
+
+                                var strErr = String.Format(" Memory allocation error in VC.FillDataForTab2-5 func");
+                                Log.WriteErrorLog(strErr);
+
+                                return 1; 
+                            }
+
+                            nodeLeaf.State = 2;
+                            nodeLeaf.Parent = nodeTree;
+
+                            PersonalStorage pst = null;
+                            FolderInfo folderInfo = null;
+                            String strTolder = "";
+                            try
+                            {
+                                pst = PersonalStorage.FromFile(inp, false);
+                                folderInfo = pst.RootFolder;
+                                strTolder = folderInfo.DisplayName;
+                                if (strTolder.Length <= 0)
+                                    strTolder = "Root";
+
+
+                                int itemsCnt = folderInfo.ContentCount;
+                                String tolder = folderInfo.DisplayName;
+                                tolder = tolder + " (" + itemsCnt.ToString() + ")";
+
+                                String fName1 = strTolder;
+                                node888 = new Node(tolder, fName1, 0, 0, 2, inputOSTFilesList.Count, itemsCnt);
+
+                                if (node888 == null)
+                                {
+
+                                    var strErr = String.Format(" Memory allocation error in VC.FDFT05");
+                                    Log.WriteErrorLog(strErr);
+
+                                    return 1;
+                                }
+
+                                node888.State = 2;
+                                node888.Parent = nodeLeaf;
+
+                                nodeLeaf.leaf.Add(node888);
+                            }
+                            catch (Exception ex)
+                            {
+                                var strErr = String.Format("{0} exception caught", ex);
+                                Log.WriteErrorLog(" " + strErr + " in VC.FillDataforTab2-9 func");
+                                continue;
+                            }
+
+
+                            try
+                            {
+                                FillTreeFromOSTFile(inp, folderInfo, pst, node888, ref Pid, strTolder, 2);
+                            }
+                            catch (Exception ex)
+                            {
+                                var strErr = String.Format("{0} exception caught", ex);
+                                Log.WriteErrorLog(" " + strErr + " in VC.FillDataforTab2-10 func");
+                                continue;
+                            }
+
+                            // A standalone file is attached straight under the root and only after
+                            // both reading steps succeeded, so a failed file leaves no partial
+                            // node.
+                            nodeTree.NodeList.Add(nodeLeaf);
+                           
+                            TotFolderCountList.Add(iTotFoldersCountInOST);
+
+
+                            string xStr1 = "2";
+                            xStr1 += inp;
+                            inputOSTFilesList.Add(xStr1);
+
+                            inputListFinRoot.Add(inp);
+
+                            this.BeginInvokeOnMainThread(RefreshTab2);
+
+                        }
+                    }
+
+                }
+
+                // Finishing with no usable data file, including a stop before any was added, gives
+                // 2 and not success.
+                if (inputOSTFilesList.Count == 0)
+                    return 2;
+
+                return 0;
+            }
+            catch (Exception e)
+            {
+                var strErr = String.Format("{0} exception caught", e);
+                Log.WriteErrorLog(" " + strErr + " in VC.FillDataforTab2-6 func");
+                return 1;
+
+            }
+        }
+
+
+        /// <summary>
+        /// Walks the folders of the store depth first, one node per subfolder, taking ids from the
+        /// shared Pid counter; each ContentCount is shown in brackets in the label. It returns at
+        /// once when a stop is requested.
+        /// </summary>
+        public void FillTreeFromOSTFile(string fileName, FolderInfo folderInfo, PersonalStorage pst, Node node, ref long Pid, String folderRoot,int itemType)
+        {
+            try
+            {
+                if (Tab2StopFlag == 1)
+                    return;
+
+                long nodeId = Pid;
+                Pid++;
+
+                if (folderInfo.HasSubFolders)
+                {
+                    // strSuperRoot is a field shared across calls: the path is reset at a folder
+                    // named "Root" and otherwise extended, and it is never shortened as the walk
+                    // goes back up.
+                    if (folderRoot == "Root")
+                        strSuperRoot = folderRoot;
+                    else
+                        strSuperRoot = strSuperRoot + "/" + folderRoot;
+
+                   
+                    // An error in one subfolder is swallowed so that its siblings are still added.
+                    foreach (FolderInfo subfolderInfo in folderInfo.GetSubFolders())
+                    {
+                        try
+                        {
+                            if (Tab2StopFlag == 1)
+                                return;
+
+                            int itemsCnt = subfolderInfo.ContentCount;
+                            String tolder = subfolderInfo.DisplayName + " (" + itemsCnt.ToString() + ")";
+
+                            Tab2StatusUpdateStr = fileName + "-" + subfolderInfo.DisplayName;
+                            this.BeginInvokeOnMainThread(Tab2ScanInProgressStatusUpdate);
+
+                            string fName1 = folderRoot + "/" + subfolderInfo.DisplayName;
+                            Node node63 = new Node(tolder, fName1, Pid, nodeId, itemType, inputOSTFilesList.Count, itemsCnt);
+                            if (node63 == null)
+                            {
+                                NSAlert alert11 = new NSAlert()
+                                {
+                                    AlertStyle = NSAlertStyle.Critical,
+                                    Icon = NSImage.ImageNamed(NSImageName.StatusPartiallyAvailable),
+                                    MessageText = "Memory allocation error during files Tree creation.",
+                                };
+                                alert11.RunModal();
+                                
+                                var strErr = String.Format(" Memory allocation error in VC.FillDataForTab2-5 func");
+                                Log.WriteErrorLog(strErr);
+                            }
+                            iTotFoldersCountInOST++;
+
+                            node63.State = 2;
+                            node63.Parent = node;
+
+                            // The subfolder is fetched again by its display name, so with two
+                            // folders of the same name this lookup can return the other one.
+                            FolderInfo pstFolderInfo = folderInfo.GetSubFolder(subfolderInfo.DisplayName);
+                            String fName = folderRoot + "/" + pstFolderInfo.DisplayName;
+                            FillTreeFromOSTFile(fileName, pstFolderInfo, pst, node63, ref Pid, fName, itemType);
+                            // A child is added to its parent only after its own subtree is filled.
+                            node.leaf.Add(node63);
+
+                        }
+                        catch
+                        {
+                        }
+
+                    }
+                }
+
+            }
+            catch
+            {
+            }
+        }
+
+
+        /// <summary>
+        /// Returns the parts of file's path after root and the slash that follows it: with root
+        /// "/a" and file "/a/b/c.pst" the result is {"b","c.pst"}. It returns null, after logging,
+        /// when file is shorter than root.
+        /// </summary>
+        public String[] getSubDirInfo(String root, String file)
+        {
+            try
+            {
+                int intLen = root.Length;
+
+                String SubStrRemove = file.Remove(0, (intLen + 1));
+
+                char[] charSeparators = new char[] { '/' };
+                string[] stringSeparators = SubStrRemove.Split(charSeparators);
+                return stringSeparators;
+            }
+            catch (Exception e)
+            {
+                var strErr = String.Format("{0} exception caught", e);
+                Log.WriteErrorLog(" " + strErr + " in VC.getSubDirInfo func");
+                return null;
+            }
+
+        }
+        /// <summary>
+        /// Adds one node per subdirectory of dir below nn, recursing depth first; each node's path
+        /// is taken relative to a root whose length is held in strTempFolderLen.
+        /// </summary>
+        public void getDir1(String dir, ref long Pid, Node nn)
+        {
+            try {
+
+                string[] array1 = Directory.GetDirectories(dir);
+                if (array1.Length == 0)
+                    return;
+
+                // All children share the Pid value on entry as their parent id, while each child
+                // takes the next id in turn.
+                long Pid2 = Pid;
+                foreach (string file in array1)
+                {
+
+                    Tab2StatusUpdateStr = file;
+                    this.BeginInvokeOnMainThread(Tab2ScanInProgressStatusUpdate);
+
+                    DirectoryInfo info = new DirectoryInfo(file);
+
+                    Pid++;
+
+                    String fName = file.Remove(0, strTempFolderLen + 1);
+
+                    Node node99 = new Node(info.Name, fName, Pid, Pid2, 1, inputOSTFilesList.Count, 0);
+                    if (node99 == null)
+                    {
+                        NSAlert alert11 = new NSAlert()
+                        {
+                            AlertStyle = NSAlertStyle.Critical,
+                            Icon = NSImage.ImageNamed(NSImageName.StatusPartiallyAvailable),
+                            MessageText = "Memory allocation error during Tree creation.",
+                        };
+                        alert11.RunModal();
+                        
+                        var strErr = String.Format(" Memory allocation error in VC.getDir1 func");
+                        Log.WriteErrorLog(strErr);
+                        return;
+                    }
+
+                    node99.State = 2;
+                    node99.Parent = nn;
+
+
+                    getDir1(file, ref Pid, node99);
+
+                    nn.leaf.Add(node99);
+
+
+                }
+
+
+            }
+            catch (Exception e)
+            {
+                var strErr = String.Format("{0} exception caught", e);
+                Log.WriteErrorLog(" " + strErr + " in VC.getDir1 func");
+
+            }
+        }
+        public void Tab2UIStatusUpdatePostOLMScan()
+        {
+            try
+            {
+                // Called for every outcome, so the message shows whether the scan was stopped and
+                // the Stop button is always turned off.
+                if (Tab2StopFlag == 1)
+                    Tab2WaitMessage2.StringValue = "File(s) scanning is aborted";
+                else
+                    Tab2WaitMessage2.StringValue = "File(s) scanning is complete";
+                Tab2StopButton.Enabled = false;
+            }
+            catch (Exception e)
+            {
+                var strErr = String.Format("{0} exception caught", e);
+                Log.WriteErrorLog(" " + strErr + " in VC.Tab2UIStatusUpdatePostOLMScan func");
+            }
+        }
+    }
+}
