@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.ComponentModel;
 using AppKit;
 using Foundation;
@@ -9,6 +10,29 @@ namespace MacMBoxExport
 {
 	public partial class ViewController : NSViewController
 	{
+        public Boolean T31C = false, T31C1 = false, T31C2 = false, T31C3 = false, T31C4 = false;
+        public Boolean T31C5 = false, T31C6 = false, T31C7 = false, T31C8 = false;
+        public DateTime nsDate1 = DateTime.Now, nsDate2 = DateTime.Now;
+        public String strFromCtrl = "", strToCtrl = "", strSubCtrl = "", strExFolCtrl = "";
+        public List<String> excludeFolderList = new List<String>();
+
+        public List<String> inputList = new List<String>();
+        public List<String> inputListFin = new List<String>();
+        public List<String> inputOSTFilesList = new List<String>();
+        public List<String> inputListFinRoot = new List<String>();
+        public List<String> inputOLMFilesRootList = new List<String>();
+        public List<String> hashList = new List<String>();
+        public List<int> TotFolderCountList = new List<int>();
+        public List<int> TotXMLFilesInOLMCountList = new List<int>();
+
+        public Node nodeTree = null;
+        public int Tab2StopFlag = 0, iTotFoldersCountInOST = 0, strTempFolderLen = 0, TBInstallFlag = 0;
+        public String strSuperRoot = "", Tab2StatusUpdateStr = "";
+        public BackgroundWorker bkThreadTab1Next = new BackgroundWorker();
+
+        public Boolean bEDupAtt = false, bEDupTo = false, bEDupCc = false, bEDupBody = false;
+        public Boolean bEDupSub = false, bEDupFrom = false, bEDupTime = false;
+
         // Tab 31 filter selection code
 
         public Boolean GetTab3Filters()
@@ -185,6 +209,28 @@ namespace MacMBoxExport
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// Splits strExFolCtrl at commas into excludeFolderList, keeping the trimmed, non-empty
+        /// folder names.
+        /// </summary>
+        public void FillExcludeFolderList()
+        {
+            try
+            {
+                excludeFolderList.Clear();
+                foreach (String strFolder in strExFolCtrl.Split(','))
+                {
+                    if (strFolder.Trim().Length > 0)
+                        excludeFolderList.Add(strFolder.Trim());
+                }
+            }
+            catch (Exception ex)
+            {
+                var strErr = String.Format("{0} exception caught", ex);
+                Log.WriteErrorLog(" " + strErr + " in VC.FillExcludeFolderList func");
+            }
         }
 
         /// <summary>
@@ -494,6 +540,9 @@ namespace MacMBoxExport
                 nodeTree.Parent = null;
                 nodeTree.State = 2;
 
+                Tab2OutlineView.DataSource = new Tab2OutlineDataSource(nodeTree);
+                bkThreadTab1Next.DoWork += bkThreadTab1Next_DoWork;
+
                 base.ViewDidLoad();
             }
             catch (Exception e)
@@ -744,6 +793,48 @@ namespace MacMBoxExport
                 var strErr = String.Format("{0} exception caught", ex);
                 Log.WriteErrorLog(" " + strErr + " in VC.EnableNextButton func");
             }
+        }
+
+        public void Tab2StopBusyCursor()
+        {
+            try
+            {
+                Tab2ProgressIndicator.StopAnimation(this);
+            }
+            catch (Exception ex)
+            {
+                var strErr = String.Format("{0} exception caught", ex);
+                Log.WriteErrorLog(" " + strErr + " in VC.Tab2StopBusyCursor func");
+            }
+        }
+
+        /// <summary>
+        /// Selects the next tab; leaving Tab 1 it starts the scan of inputList on the worker.
+        /// </summary>
+        partial void NextButtonClicked(NSObject sender)
+        {
+            try
+            {
+                if (MainTabView.IndexOf(MainTabView.Selected) == 0)
+                {
+                    Tab2StopFlag = 0;
+                    NextButton.Enabled = false;
+                    Tab2StopButton.Enabled = true;
+                    Tab2ProgressIndicator.StartAnimation(this);
+                    bkThreadTab1Next.RunWorkerAsync();
+                }
+                MainTabView.SelectNextTab(this);
+            }
+            catch (Exception ex)
+            {
+                var strErr = String.Format("{0} exception caught", ex);
+                Log.WriteErrorLog(" " + strErr + " in VC.NextButtonClicked func");
+            }
+        }
+
+        partial void Tab2StopButtonClicked(NSObject sender)
+        {
+            Tab2StopFlag = 1;
         }
 
         /// <summary>
@@ -1162,6 +1253,68 @@ namespace MacMBoxExport
 
 
         /// <summary>
+        /// Finds the node that FillDataforTab2 made for the input folder root in superNode.NodeList
+        /// and walks down the sub-folder names of file below it as far as nodes exist: superNode
+        /// ends at the deepest node reached and index at the count of names matched. Returns 0,
+        /// changing nothing, when there is no node for root.
+        /// </summary>
+        public int FindNode(ref Node superNode, String root, String file, ref int index)
+        {
+            try
+            {
+                Node nodeFound = superNode.NodeList.FindLast(x => x.Name == root);
+                if (nodeFound == null)
+                    return 0;
+
+                String[] stringSeparators = getSubDirInfo(root, file);
+                int i1 = 0;
+                for (; i1 < stringSeparators.Length - 1; i1++)
+                {
+                    Node nodeNext = nodeFound.NodeList.Find(x => x.Name == stringSeparators[i1]);
+                    if (nodeNext == null)
+                        break;
+                    nodeFound = nodeNext;
+                }
+
+                superNode = nodeFound;
+                index = i1;
+                return 1;
+            }
+            catch (Exception e)
+            {
+                var strErr = String.Format("{0} exception caught", e);
+                Log.WriteErrorLog(" " + strErr + " in VC.FindNode func");
+                return 0;
+            }
+        }
+
+        public void RefreshTab2()
+        {
+            try
+            {
+                Tab2OutlineView.ReloadData();
+            }
+            catch (Exception e)
+            {
+                var strErr = String.Format("{0} exception caught", e);
+                Log.WriteErrorLog(" " + strErr + " in VC.RefreshTab2 func");
+            }
+        }
+
+        public void Tab2ScanInProgressStatusUpdate()
+        {
+            try
+            {
+                Tab2WaitMessage2.StringValue = Tab2StatusUpdateStr;
+            }
+            catch (Exception e)
+            {
+                var strErr = String.Format("{0} exception caught", e);
+                Log.WriteErrorLog(" " + strErr + " in VC.Tab2ScanInProgressStatusUpdate func");
+            }
+        }
+
+        /// <summary>
         /// Walks the folders of the store depth first, one node per subfolder, taking ids from the
         /// shared Pid counter; each ContentCount is shown in brackets in the label. It returns at
         /// once when a stop is requested.
@@ -1221,9 +1374,7 @@ namespace MacMBoxExport
                             node63.State = 2;
                             node63.Parent = node;
 
-                            // The subfolder is fetched again by its display name, so with two
-                            // folders of the same name this lookup can return the other one.
-                            FolderInfo pstFolderInfo = folderInfo.GetSubFolder(subfolderInfo.DisplayName);
+                            FolderInfo pstFolderInfo = subfolderInfo;
                             String fName = folderRoot + "/" + pstFolderInfo.DisplayName;
                             FillTreeFromOSTFile(fileName, pstFolderInfo, pst, node63, ref Pid, fName, itemType);
                             // A child is added to its parent only after its own subtree is filled.
