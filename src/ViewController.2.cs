@@ -693,9 +693,9 @@ namespace MacMBoxExport
         {
             try
             {
-                // Encoding.ASCII turns every non-ASCII character into '?', so texts that differ
-                // only in such characters give the same hash.
-                byte[] b = Encoding.ASCII.GetBytes(strInput);
+                // The UTF-8 bytes are hashed, so texts that differ only in non-ASCII characters
+                // give different hashes.
+                byte[] b = Encoding.UTF8.GetBytes(strInput);
                 // A new MD5 provider is created on each call.
                 byte[] bs = new MD5CryptoServiceProvider().ComputeHash(b);
                 StringBuilder s = new StringBuilder();

@@ -374,8 +374,7 @@ namespace MacMBoxExport
                             // trailing spaces stay in the text that is compared.
                             strSubMailMessageMod.Trim();
                             // The same characters become '_' in subject, From and To before
-                            // matching, so a typed filter holding one of them, such as "Re:", can
-                            // never match.
+                            // matching, and in the typed filter text too, so "Re:" still matches.
                             strSubMailMessageMod = strSubMailMessageMod.Replace(':', '_');
                             strSubMailMessageMod = strSubMailMessageMod.Replace('*', '_');
                             strSubMailMessageMod = strSubMailMessageMod.Replace('?', '_');
@@ -390,6 +389,7 @@ namespace MacMBoxExport
                         }
 
                         String strSubjectLocal = strSubCtrl;
+                        strSubjectLocal = String.Join("_", strSubjectLocal.Split(':', '*', '?', '>', '<', '|', '\"', '\\', '/', '\t', '\n'));
 
                         if ((strSubMailMessageMod.Length > 0) && (strSubjectLocal.Length > 0))
                         {
@@ -431,6 +431,7 @@ namespace MacMBoxExport
                         }
 
                         String strFromNSLocal = strFromCtrl;
+                        strFromNSLocal = String.Join("_", strFromNSLocal.Split(':', '*', '?', '>', '<', '|', '\"', '\\', '/', '\t', '\n'));
                         if ((strFromMailMessageMod.Length > 0) && (strFromNSLocal.Length > 0))
                         {
                             if (strFromMailMessageMod.ToLower().IndexOf(strFromNSLocal.ToLower(), 0) != -1)
@@ -468,6 +469,7 @@ namespace MacMBoxExport
                         }
 
                         String strToLocal = strToCtrl;
+                        strToLocal = String.Join("_", strToLocal.Split(':', '*', '?', '>', '<', '|', '\"', '\\', '/', '\t', '\n'));
 
                         if ((strToMailMessageMod.Length > 0) && (strToLocal.Length > 0))
                         {
@@ -491,15 +493,14 @@ namespace MacMBoxExport
                         DateTime cd1 = new DateTime(nsDate1.Year, nsDate1.Month, nsDate1.Day);
                         DateTime cd = new DateTime(dtTimeMailMessageMod.Year, dtTimeMailMessageMod.Month, dtTimeMailMessageMod.Day);
 
-                        // The start day is inclusive and the end day exclusive; with a range of 1
-                        // Mar to 5 Mar, a message from 5 Mar fails the test and one from 4 Mar
-                        // passes.
+                        // The start and the end day are both inclusive; with a range of 1 Mar to
+                        // 5 Mar, messages from 1 Mar and 5 Mar pass and one from 6 Mar fails.
                         if (DateTime.Compare(cd, cd1) >= 0)
                         {
                             DateTime cd2 = new DateTime(nsDate2.Year, nsDate2.Month, nsDate2.Day);
 
 
-                            if (DateTime.Compare(cd, cd2) < 0)
+                            if (DateTime.Compare(cd, cd2) <= 0)
                             {
                                 tot2++;
                             }
