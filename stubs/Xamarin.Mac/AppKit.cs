@@ -8,7 +8,6 @@ namespace AppKit
 {
     public enum NSCellStateValue
     {
-        Mixed = -1,
         Off = 0,
         On = 1
     }
@@ -16,7 +15,6 @@ namespace AppKit
     public enum NSAlertStyle
     {
         Warning = 0,
-        Informational = 1,
         Critical = 2
     }
 
