@@ -420,8 +420,8 @@ namespace MacMBoxExport
                 StringBuilder sbTime = new StringBuilder();
                 if (bEDupAtt)
                 {
-                    // For each attachment, its file name and then the ToString() text of its
-                    // content are added, in attachment order.
+                    // For each attachment, its file name and then its content as Base64 text
+                    // are added, in attachment order.
                     foreach (MapiAttachment att in mess.Attachments)
                     {
                         try
@@ -435,7 +435,7 @@ namespace MacMBoxExport
                         catch { }
                         try
                         {
-                            string tempStr = att.Content.ToString();
+                            string tempStr = Convert.ToBase64String(att.Content);
                             if (tempStr != String.Empty)
                             {
                                 sbAtt.Append(tempStr.Trim());

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using Aspose.Email.Mapi;
 using Xunit;
 
 namespace MacMBoxExport.Tests
@@ -61,6 +64,14 @@ namespace MacMBoxExport.Tests
             vc.hashList.Add("900150983CD24FB0D6963F7D28E17F72");
             Assert.True(vc.FindStrInHashList(vc.GetMD5Hash("abc")));
             Assert.False(vc.FindStrInHashList("abc"));
+
+            // The message fingerprint that is hashed tells attachments of one name apart by their data.
+            vc.bEDupAtt = true;
+            MethodInfo fingerprint = typeof(ViewController).GetMethod("getStringFromMessage", BindingFlags.NonPublic | BindingFlags.Instance,
+                new[] { typeof(MapiMessage), typeof(bool).MakeByRefType() });
+            Func<byte, object> withAttachment = data => fingerprint.Invoke(vc, new object[] { new MapiMessage
+                { Attachments = new List<MapiAttachment> { new MapiAttachment { FileName = "a.txt", Content = new[] { data } } } }, false });
+            Assert.NotEqual(withAttachment(1), withAttachment(2));
         }
 
         [Fact]
