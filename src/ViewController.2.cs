@@ -696,8 +696,7 @@ namespace MacMBoxExport
                 // The UTF-8 bytes are hashed, so texts that differ only in non-ASCII characters
                 // give different hashes.
                 byte[] b = Encoding.UTF8.GetBytes(strInput);
-                // A new MD5 provider is created on each call.
-                byte[] bs = new MD5CryptoServiceProvider().ComputeHash(b);
+                byte[] bs = MD5.HashData(b);
                 StringBuilder s = new StringBuilder();
                 foreach (byte by in bs)
                 {
