@@ -582,14 +582,14 @@ namespace MacMBoxExport
             {
                 String tempTBProfile = @"~/";
                 String tempThunderbirdFolderName = String.Empty;
-                String xPath11 = System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile);
-                tempTBProfile = xPath11 + "/Library/Thunderbird/Profiles";
+                String xHomePath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile);
+                tempTBProfile = xHomePath + "/Library/Thunderbird/Profiles";
 
                 try
                 {
-                    String xPath12 = xPath11 + "/Library/Thunderbird/profiles.ini";
+                    String xProfilesIniPath = xHomePath + "/Library/Thunderbird/profiles.ini";
 
-                    using (StreamReader reader = new StreamReader(xPath12))
+                    using (StreamReader reader = new StreamReader(xProfilesIniPath))
                     {
                         // profiles.ini is read by position: the second line is taken to be
                         // "Default=Profiles/<name>"; a missing file or a different layout leaves
@@ -877,16 +877,16 @@ namespace MacMBoxExport
                         String sPattern = "*.*";
                         var files = Directory.EnumerateFiles(SubStrRemove, sPattern, SearchOption.AllDirectories);
 
-                        Node node999 = new Node(SubStrRemove, SubStrRemove, Pid, PidParent, 1, 0, 0);
-                        if (node999 == null)
+                        Node nodeDir = new Node(SubStrRemove, SubStrRemove, Pid, PidParent, 1, 0, 0);
+                        if (nodeDir == null)
                         {
-                            NSAlert alert111 = new NSAlert()
+                            NSAlert alert = new NSAlert()
                             {
                                 AlertStyle = NSAlertStyle.Critical,
                                 Icon = NSImage.ImageNamed(NSImageName.StatusPartiallyAvailable),
                                 MessageText = "Memory allocation error during dir1 Tree creation.",
                             };
-                            alert111.RunModal();
+                            alert.RunModal();
 
                             var strErr = "FileInfo: " + SubStrRemove + " Memory allocation error in VC.FillDataForTab2-1 func";
                             Log.WriteErrorLog(strErr);
@@ -896,15 +896,15 @@ namespace MacMBoxExport
 
 
                         }
-                        node999.Parent = nodeTree;
-                        node999.State = 2;
-                        nodeTree.NodeList.Add(node999);
+                        nodeDir.Parent = nodeTree;
+                        nodeDir.State = 2;
+                        nodeTree.NodeList.Add(nodeDir);
 
                         PidItem = Pid;
                         Pid++;
 
-                        long Pid201 = PidItem;
-                        Node node201 = node999;
+                        long PidDir = PidItem;
+                        Node nodeParent = nodeDir;
                        
                         foreach (string file in files)
                         {
@@ -926,15 +926,15 @@ namespace MacMBoxExport
                                 if (fileInfo.Length <= 0)
                                     continue;
 
-                                Node SuperNode31 = nodeTree;
-                                int iFoundIndex3 = 0;
+                                Node superNode = nodeTree;
+                                int iFoundIndex = 0;
                                 // When an earlier file already built part of this folder chain,
                                 // only the missing levels are added below the node that was found,
-                                // starting at iFoundIndex3.
-                                int isFound30 = FindNode(ref SuperNode31, SubStrRemove, file, ref iFoundIndex3);
+                                // starting at iFoundIndex.
+                                int isFound = FindNode(ref superNode, SubStrRemove, file, ref iFoundIndex);
 
                                
-                                Node node202 = node201;
+                                Node nodeChild = nodeParent;
                                 // The relative path after the chosen directory, split on '/'; the
                                 // last element is the file name, which is why both loops stop at
                                 // Length - 1.
@@ -943,59 +943,59 @@ namespace MacMBoxExport
                                     return 1;
                                 int iLen = stringSeparators.Length;
 
-                                if (isFound30 == 1)
+                                if (isFound == 1)
                                 {
-                                    PidItem = Pid201;
-                                    node201 = SuperNode31;
-                                    for (int i1 = iFoundIndex3; i1 < stringSeparators.Length - 1; i1++)
+                                    PidItem = PidDir;
+                                    nodeParent = superNode;
+                                    for (int i1 = iFoundIndex; i1 < stringSeparators.Length - 1; i1++)
                                     {
-                                        node202 = new Node(stringSeparators[i1], stringSeparators[i1], Pid, PidItem, 1, 0, 0);
-                                        if (node202 == null)
+                                        nodeChild = new Node(stringSeparators[i1], stringSeparators[i1], Pid, PidItem, 1, 0, 0);
+                                        if (nodeChild == null)
                                         {
-                                            NSAlert alert11 = new NSAlert()
+                                            NSAlert alert = new NSAlert()
                                             {
                                                 AlertStyle = NSAlertStyle.Critical,
                                                 Icon = NSImage.ImageNamed(NSImageName.StatusPartiallyAvailable),
                                                 MessageText = "Memory allocation error during dir2 Tree creation.",
                                             };
-                                            alert11.RunModal();
+                                            alert.RunModal();
 
                                             var strErr = "FileInfo1: " + SubStrRemove + "FileInfo2: " + file + " Memory allocation error in VC.FillDataForTab2-2 func";
                                             Log.WriteErrorLog(strErr);
 
                                             return 1;
                                         }
-                                        node202.State = 2;
-                                        node202.Parent = node201;
+                                        nodeChild.State = 2;
+                                        nodeChild.Parent = nodeParent;
 
-                                        node201.NodeList.Add(node202);
+                                        nodeParent.NodeList.Add(nodeChild);
 
                                         PidItem = Pid;
                                         Pid++;
 
-                                        node201 = node202;
+                                        nodeParent = nodeChild;
                                     }
                                 }
                                 else
                                 {
-                                    PidItem = Pid201;
-                                    node201 = node999;
+                                    PidItem = PidDir;
+                                    nodeParent = nodeDir;
                                     for (int i1 = 0; i1 < iLen - 1; i1++)
                                     {
                                         if (stringSeparators[i1] == fileInfo.Name)
                                             break;
 
 
-                                        node202 = new Node(stringSeparators[i1], stringSeparators[i1], Pid, PidItem, 1, 0, 0);
-                                        if (node202 == null)
+                                        nodeChild = new Node(stringSeparators[i1], stringSeparators[i1], Pid, PidItem, 1, 0, 0);
+                                        if (nodeChild == null)
                                         {
-                                            NSAlert alert11 = new NSAlert()
+                                            NSAlert alert = new NSAlert()
                                             {
                                                 AlertStyle = NSAlertStyle.Critical,
                                                 Icon = NSImage.ImageNamed(NSImageName.StatusPartiallyAvailable),
                                                 MessageText = "Memory allocation error during dir3 Tree creation.",
                                             };
-                                            alert11.RunModal();
+                                            alert.RunModal();
 
                                             var strErr = "FileInfo1: " + SubStrRemove + "FileInfo2: " + file + " Memory allocation error in VC.FillDataForTab2-3 func";
                                             Log.WriteErrorLog(strErr);
@@ -1003,15 +1003,15 @@ namespace MacMBoxExport
                                             return 1;
                                         }
 
-                                        node202.State = 2;
-                                        node202.Parent = node201;
+                                        nodeChild.State = 2;
+                                        nodeChild.Parent = nodeParent;
 
-                                        node201.NodeList.Add(node202);
+                                        nodeParent.NodeList.Add(nodeChild);
 
                                         PidItem = Pid;
                                         Pid++;
 
-                                        node201 = node202;
+                                        nodeParent = nodeChild;
 
                                     }
 
@@ -1029,13 +1029,13 @@ namespace MacMBoxExport
                                 
                                 if (nodeLeaf == null)
                                 {
-                                    NSAlert alert11 = new NSAlert()
+                                    NSAlert alert = new NSAlert()
                                     {
                                         AlertStyle = NSAlertStyle.Critical,
                                         Icon = NSImage.ImageNamed(NSImageName.StatusPartiallyAvailable),
                                         MessageText = "Memory allocation error during dir4 Tree creation.",
                                     };
-                                    alert11.RunModal();
+                                    alert.RunModal();
                                     
                                     var strErr = String.Format(" Memory allocation error in VC.FillDataForTab2-4 func");
                                     Log.WriteErrorLog(strErr);
@@ -1046,8 +1046,8 @@ namespace MacMBoxExport
 
 
                                 nodeLeaf.State = 2;
-                                nodeLeaf.Parent = node202;
-                                Node node888 = null;
+                                nodeLeaf.Parent = nodeChild;
+                                Node nodeRootFolder = null;
 
 
                                 try
@@ -1069,10 +1069,10 @@ namespace MacMBoxExport
 
                                     String fName1 = strTolder;
 
-                                    node888 = new Node(tolder, fName1, 0, 0, 2, inputOSTFilesList.Count, itemsCnt);
+                                    nodeRootFolder = new Node(tolder, fName1, 0, 0, 2, inputOSTFilesList.Count, itemsCnt);
 
 
-                                    if (node888 == null)
+                                    if (nodeRootFolder == null)
                                     {
 
                                         var strErr = String.Format(" Memory allocation error in VC.FDFT05");
@@ -1081,19 +1081,19 @@ namespace MacMBoxExport
                                         return 1;
                                     }
 
-                                    node888.State = 2;
-                                    node888.Parent = nodeLeaf;
+                                    nodeRootFolder.State = 2;
+                                    nodeRootFolder.Parent = nodeLeaf;
 
-                                    nodeLeaf.leaf.Add(node888);
+                                    nodeLeaf.leaf.Add(nodeRootFolder);
 
-                                    FillTreeFromOSTFile(file, folderInfo, pst, node888, ref Pid, strTolder, 1);
-                                    if (node202 == null)
+                                    FillTreeFromOSTFile(file, folderInfo, pst, nodeRootFolder, ref Pid, strTolder, 1);
+                                    if (nodeChild == null)
                                         Log.WriteErrorLog("Null reference for " + file + " in VC.FillDataForTab2-4 func");
 
                                     // The leaf is linked into the tree only after its folders were
                                     // read without an exception; a file that cannot be opened is
                                     // logged and left out of the tree and the lists.
-                                    node202.NodeList.Add(nodeLeaf);
+                                    nodeChild.NodeList.Add(nodeLeaf);
 
                                     TotFolderCountList.Add(iTotFoldersCountInOST);
 
@@ -1141,18 +1141,18 @@ namespace MacMBoxExport
                         if (((fileInfo.Extension.ToLower() == ".ost") || (fileInfo.Extension.ToLower() == ".pst")) && (fileInfo.Length > 0))
                         {
                             iTotFoldersCountInOST = 1;
-                            Node node888 = null;
+                            Node nodeRootFolder = null;
 
                             Node nodeLeaf = new Node(inp, inp, Pid, PidParent, 2, inputOSTFilesList.Count, 0);
                             if (nodeLeaf == null)
                             {
-                                NSAlert alert11 = new NSAlert()
+                                NSAlert alert = new NSAlert()
                                 {
                                     AlertStyle = NSAlertStyle.Critical,
                                     Icon = NSImage.ImageNamed(NSImageName.StatusPartiallyAvailable),
                                     MessageText = "Memory allocation error during files Tree creation.",
                                 };
-                                alert11.RunModal();
+                                alert.RunModal();
 
                                 var strErr = String.Format(" Memory allocation error in VC.FillDataForTab2-5 func");
                                 Log.WriteErrorLog(strErr);
@@ -1180,9 +1180,9 @@ namespace MacMBoxExport
                                 tolder = tolder + " (" + itemsCnt.ToString() + ")";
 
                                 String fName1 = strTolder;
-                                node888 = new Node(tolder, fName1, 0, 0, 2, inputOSTFilesList.Count, itemsCnt);
+                                nodeRootFolder = new Node(tolder, fName1, 0, 0, 2, inputOSTFilesList.Count, itemsCnt);
 
-                                if (node888 == null)
+                                if (nodeRootFolder == null)
                                 {
 
                                     var strErr = String.Format(" Memory allocation error in VC.FDFT05");
@@ -1191,10 +1191,10 @@ namespace MacMBoxExport
                                     return 1;
                                 }
 
-                                node888.State = 2;
-                                node888.Parent = nodeLeaf;
+                                nodeRootFolder.State = 2;
+                                nodeRootFolder.Parent = nodeLeaf;
 
-                                nodeLeaf.leaf.Add(node888);
+                                nodeLeaf.leaf.Add(nodeRootFolder);
                             }
                             catch (Exception ex)
                             {
@@ -1206,7 +1206,7 @@ namespace MacMBoxExport
 
                             try
                             {
-                                FillTreeFromOSTFile(inp, folderInfo, pst, node888, ref Pid, strTolder, 2);
+                                FillTreeFromOSTFile(inp, folderInfo, pst, nodeRootFolder, ref Pid, strTolder, 2);
                             }
                             catch (Exception ex)
                             {
@@ -1356,30 +1356,30 @@ namespace MacMBoxExport
                             this.BeginInvokeOnMainThread(Tab2ScanInProgressStatusUpdate);
 
                             string fName1 = folderRoot + "/" + subfolderInfo.DisplayName;
-                            Node node63 = new Node(tolder, fName1, Pid, nodeId, itemType, inputOSTFilesList.Count, itemsCnt);
-                            if (node63 == null)
+                            Node nodeSubFolder = new Node(tolder, fName1, Pid, nodeId, itemType, inputOSTFilesList.Count, itemsCnt);
+                            if (nodeSubFolder == null)
                             {
-                                NSAlert alert11 = new NSAlert()
+                                NSAlert alert = new NSAlert()
                                 {
                                     AlertStyle = NSAlertStyle.Critical,
                                     Icon = NSImage.ImageNamed(NSImageName.StatusPartiallyAvailable),
                                     MessageText = "Memory allocation error during files Tree creation.",
                                 };
-                                alert11.RunModal();
+                                alert.RunModal();
                                 
                                 var strErr = String.Format(" Memory allocation error in VC.FillDataForTab2-5 func");
                                 Log.WriteErrorLog(strErr);
                             }
                             iTotFoldersCountInOST++;
 
-                            node63.State = 2;
-                            node63.Parent = node;
+                            nodeSubFolder.State = 2;
+                            nodeSubFolder.Parent = node;
 
                             FolderInfo pstFolderInfo = subfolderInfo;
                             String fName = folderRoot + "/" + pstFolderInfo.DisplayName;
-                            FillTreeFromOSTFile(fileName, pstFolderInfo, pst, node63, ref Pid, fName, itemType);
+                            FillTreeFromOSTFile(fileName, pstFolderInfo, pst, nodeSubFolder, ref Pid, fName, itemType);
                             // A child is added to its parent only after its own subtree is filled.
-                            node.leaf.Add(node63);
+                            node.leaf.Add(nodeSubFolder);
 
                         }
                         catch
@@ -1429,48 +1429,48 @@ namespace MacMBoxExport
         {
             try {
 
-                string[] array1 = Directory.GetDirectories(dir);
-                if (array1.Length == 0)
+                string[] subDirs = Directory.GetDirectories(dir);
+                if (subDirs.Length == 0)
                     return;
 
                 // All children share the Pid value on entry as their parent id, while each child
                 // takes the next id in turn.
-                long Pid2 = Pid;
-                foreach (string file in array1)
+                long PidParent = Pid;
+                foreach (string subDir in subDirs)
                 {
 
-                    Tab2StatusUpdateStr = file;
+                    Tab2StatusUpdateStr = subDir;
                     this.BeginInvokeOnMainThread(Tab2ScanInProgressStatusUpdate);
 
-                    DirectoryInfo info = new DirectoryInfo(file);
+                    DirectoryInfo info = new DirectoryInfo(subDir);
 
                     Pid++;
 
-                    String fName = file.Remove(0, strTempFolderLen + 1);
+                    String fName = subDir.Remove(0, strTempFolderLen + 1);
 
-                    Node node99 = new Node(info.Name, fName, Pid, Pid2, 1, inputOSTFilesList.Count, 0);
-                    if (node99 == null)
+                    Node nodeSubDir = new Node(info.Name, fName, Pid, PidParent, 1, inputOSTFilesList.Count, 0);
+                    if (nodeSubDir == null)
                     {
-                        NSAlert alert11 = new NSAlert()
+                        NSAlert alert = new NSAlert()
                         {
                             AlertStyle = NSAlertStyle.Critical,
                             Icon = NSImage.ImageNamed(NSImageName.StatusPartiallyAvailable),
                             MessageText = "Memory allocation error during Tree creation.",
                         };
-                        alert11.RunModal();
+                        alert.RunModal();
                         
                         var strErr = String.Format(" Memory allocation error in VC.getDir1 func");
                         Log.WriteErrorLog(strErr);
                         return;
                     }
 
-                    node99.State = 2;
-                    node99.Parent = nn;
+                    nodeSubDir.State = 2;
+                    nodeSubDir.Parent = nn;
 
 
-                    getDir1(file, ref Pid, node99);
+                    getDir1(subDir, ref Pid, nodeSubDir);
 
-                    nn.leaf.Add(node99);
+                    nn.leaf.Add(nodeSubDir);
 
 
                 }
