@@ -339,7 +339,7 @@ namespace MacMBoxExport
                     // checked trimmed but added untrimmed.
                     if (mess.Body.Trim() != string.Empty)
                     {
-                        temp.Append(mess.Body.ToString().Trim() + "^");
+                        temp.Append(mess.Body.Trim() + "^");
                     }
                 }
                 catch { }
@@ -347,7 +347,7 @@ namespace MacMBoxExport
                 {
                     if (mess.BodyHtml.Trim() != string.Empty)
                     {
-                        temp.Append(mess.BodyHtml.ToString().Trim() + "^");
+                        temp.Append(mess.BodyHtml.Trim() + "^");
                     }
                 }
                 catch { }
@@ -355,7 +355,7 @@ namespace MacMBoxExport
                 {
                     if (mess.Subject.Trim() != string.Empty)
                     {
-                        temp.Append(mess.Subject.ToString() + "^");
+                        temp.Append(mess.Subject + "^");
                     }
                 }
                 catch { }
@@ -366,8 +366,7 @@ namespace MacMBoxExport
                     // culture settings.
                     if (mess.StartDate.ToString().Trim() != string.Empty)
                     {
-                        DateTime tempd = mess.StartDate;
-                        temp.Append((tempd.ToString()) + "^");
+                        temp.Append(mess.StartDate.ToString() + "^");
                     }
                 }
                 catch { }
@@ -376,8 +375,7 @@ namespace MacMBoxExport
                     // The end date and the location are added with no "^" after them.
                     if (mess.EndDate.ToString().Trim() != string.Empty)
                     {
-                        DateTime tempd = mess.EndDate;
-                        temp.Append(tempd.ToString().Trim());
+                        temp.Append(mess.EndDate.ToString().Trim());
                     }
                 }
                 catch { }
@@ -385,7 +383,7 @@ namespace MacMBoxExport
                 {
                     if (mess.Location.Trim() != string.Empty)
                     {
-                        temp.Append(mess.Location.ToString());
+                        temp.Append(mess.Location);
                     }
                 }
                 catch { }
@@ -426,7 +424,7 @@ namespace MacMBoxExport
                     {
                         try
                         {
-                            string tempStr = att.FileName.ToString().Trim();
+                            string tempStr = att.FileName.Trim();
                             if (tempStr != String.Empty)
                             {
                                 sbAtt.Append(tempStr.Trim());
@@ -552,8 +550,7 @@ namespace MacMBoxExport
                     {
                         // The delivery time is turned into text with DateTime.ToString(), so its
                         // form follows the current culture.
-                        DateTime tempTime = mess.DeliveryTime;
-                        sbTime.Append(tempTime.ToString().Trim());
+                        sbTime.Append(mess.DeliveryTime.ToString().Trim());
                     }
                     catch { }
                 }

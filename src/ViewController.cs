@@ -40,9 +40,8 @@ namespace MacMBoxExport
             // Counts the ticked sub-filters so that turning on advanced settings with none of them
             // ticked is rejected below.
             int t31c_selected_count = 0;
-            var t31c_button_state = Tab31Check1.State;
 
-            if (t31c_button_state == NSCellStateValue.On)
+            if (Tab31Check1.State == NSCellStateValue.On)
             {
                 T31C = true;
 
@@ -388,8 +387,7 @@ namespace MacMBoxExport
                             strSubMailMessageMod = strSubMailMessageMod.Replace('\n', '_');
                         }
 
-                        String strSubjectLocal = strSubCtrl;
-                        strSubjectLocal = String.Join("_", strSubjectLocal.Split(':', '*', '?', '>', '<', '|', '\"', '\\', '/', '\t', '\n'));
+                        String strSubjectLocal = String.Join("_", strSubCtrl.Split(':', '*', '?', '>', '<', '|', '\"', '\\', '/', '\t', '\n'));
 
                         if ((strSubMailMessageMod.Length > 0) && (strSubjectLocal.Length > 0))
                         {
@@ -430,8 +428,7 @@ namespace MacMBoxExport
                             strFromMailMessageMod = strFromMailMessageMod.Replace('\n', '_');
                         }
 
-                        String strFromNSLocal = strFromCtrl;
-                        strFromNSLocal = String.Join("_", strFromNSLocal.Split(':', '*', '?', '>', '<', '|', '\"', '\\', '/', '\t', '\n'));
+                        String strFromNSLocal = String.Join("_", strFromCtrl.Split(':', '*', '?', '>', '<', '|', '\"', '\\', '/', '\t', '\n'));
                         if ((strFromMailMessageMod.Length > 0) && (strFromNSLocal.Length > 0))
                         {
                             if (strFromMailMessageMod.ToLower().IndexOf(strFromNSLocal.ToLower(), 0) != -1)
@@ -468,8 +465,7 @@ namespace MacMBoxExport
 
                         }
 
-                        String strToLocal = strToCtrl;
-                        strToLocal = String.Join("_", strToLocal.Split(':', '*', '?', '>', '<', '|', '\"', '\\', '/', '\t', '\n'));
+                        String strToLocal = String.Join("_", strToCtrl.Split(':', '*', '?', '>', '<', '|', '\"', '\\', '/', '\t', '\n'));
 
                         if ((strToMailMessageMod.Length > 0) && (strToLocal.Length > 0))
                         {
@@ -872,10 +868,8 @@ namespace MacMBoxExport
                     // real path, so "/Users/me/Mail_D" becomes "/Users/me/Mail".
                     if (inp.EndsWith("_D", StringComparison.Ordinal)) // Directory
                     {
-                        int strLen = inp.Length;
-                        String SubStrRemove = inp.Remove(strLen - 2);
-                        String sPattern = "*.*";
-                        var files = Directory.EnumerateFiles(SubStrRemove, sPattern, SearchOption.AllDirectories);
+                        String SubStrRemove = inp.Remove(inp.Length - 2);
+                        var files = Directory.EnumerateFiles(SubStrRemove, "*.*", SearchOption.AllDirectories);
 
                         Node nodeDir = new Node(SubStrRemove, SubStrRemove, Pid, PidParent, 1, 0, 0);
                         if (nodeDir == null)
@@ -941,7 +935,6 @@ namespace MacMBoxExport
                                 string[] stringSeparators = getSubDirInfo(SubStrRemove, file);
                                 if (stringSeparators == null)
                                     return 1;
-                                int iLen = stringSeparators.Length;
 
                                 if (isFound == 1)
                                 {
@@ -980,7 +973,7 @@ namespace MacMBoxExport
                                 {
                                     PidItem = PidDir;
                                     nodeParent = nodeDir;
-                                    for (int i1 = 0; i1 < iLen - 1; i1++)
+                                    for (int i1 = 0; i1 < stringSeparators.Length - 1; i1++)
                                     {
                                         if (stringSeparators[i1] == fileInfo.Name)
                                             break;
@@ -1037,7 +1030,7 @@ namespace MacMBoxExport
                                     };
                                     alert.RunModal();
                                     
-                                    var strErr = String.Format(" Memory allocation error in VC.FillDataForTab2-4 func");
+                                    var strErr = " Memory allocation error in VC.FillDataForTab2-4 func";
                                     Log.WriteErrorLog(strErr);
 
                                     return 1;
@@ -1064,18 +1057,15 @@ namespace MacMBoxExport
                                     iTotFoldersCountInOST = 1;
                                     int itemsCnt = folderInfo.ContentCount;
 
-                                    String tolder = folderInfo.DisplayName;
-                                    tolder = tolder + " (" + itemsCnt.ToString() + ")";
+                                    String tolder = folderInfo.DisplayName + " (" + itemsCnt.ToString() + ")";
 
-                                    String fName1 = strTolder;
-
-                                    nodeRootFolder = new Node(tolder, fName1, 0, 0, 2, inputOSTFilesList.Count, itemsCnt);
+                                    nodeRootFolder = new Node(tolder, strTolder, 0, 0, 2, inputOSTFilesList.Count, itemsCnt);
 
 
                                     if (nodeRootFolder == null)
                                     {
 
-                                        var strErr = String.Format(" Memory allocation error in VC.FDFT05");
+                                        var strErr = " Memory allocation error in VC.FDFT05";
                                         Log.WriteErrorLog(strErr);
 
                                         return 1;
@@ -1101,10 +1091,7 @@ namespace MacMBoxExport
                                     // The first character of each entry records its origin: "1"
                                     // for a file found in a directory and "2" for a file given
                                     // directly; the path follows it.
-                                    string xStr1 = "1";
-                                    xStr1 += file;
-
-                                    inputOSTFilesList.Add(xStr1);
+                                    inputOSTFilesList.Add("1" + file);
 
                                     // For directory input the directory is recorded once for each
                                     // file, so inputListFinRoot stays parallel to
@@ -1154,7 +1141,7 @@ namespace MacMBoxExport
                                 };
                                 alert.RunModal();
 
-                                var strErr = String.Format(" Memory allocation error in VC.FillDataForTab2-5 func");
+                                var strErr = " Memory allocation error in VC.FillDataForTab2-5 func";
                                 Log.WriteErrorLog(strErr);
 
                                 return 1; 
@@ -1176,16 +1163,14 @@ namespace MacMBoxExport
 
 
                                 int itemsCnt = folderInfo.ContentCount;
-                                String tolder = folderInfo.DisplayName;
-                                tolder = tolder + " (" + itemsCnt.ToString() + ")";
+                                String tolder = folderInfo.DisplayName + " (" + itemsCnt.ToString() + ")";
 
-                                String fName1 = strTolder;
-                                nodeRootFolder = new Node(tolder, fName1, 0, 0, 2, inputOSTFilesList.Count, itemsCnt);
+                                nodeRootFolder = new Node(tolder, strTolder, 0, 0, 2, inputOSTFilesList.Count, itemsCnt);
 
                                 if (nodeRootFolder == null)
                                 {
 
-                                    var strErr = String.Format(" Memory allocation error in VC.FDFT05");
+                                    var strErr = " Memory allocation error in VC.FDFT05";
                                     Log.WriteErrorLog(strErr);
 
                                     return 1;
@@ -1223,9 +1208,7 @@ namespace MacMBoxExport
                             TotFolderCountList.Add(iTotFoldersCountInOST);
 
 
-                            string xStr1 = "2";
-                            xStr1 += inp;
-                            inputOSTFilesList.Add(xStr1);
+                            inputOSTFilesList.Add("2" + inp);
 
                             inputListFinRoot.Add(inp);
 
@@ -1355,8 +1338,8 @@ namespace MacMBoxExport
                             Tab2StatusUpdateStr = fileName + "-" + subfolderInfo.DisplayName;
                             this.BeginInvokeOnMainThread(Tab2ScanInProgressStatusUpdate);
 
-                            string fName1 = folderRoot + "/" + subfolderInfo.DisplayName;
-                            Node nodeSubFolder = new Node(tolder, fName1, Pid, nodeId, itemType, inputOSTFilesList.Count, itemsCnt);
+                            String fName = folderRoot + "/" + subfolderInfo.DisplayName;
+                            Node nodeSubFolder = new Node(tolder, fName, Pid, nodeId, itemType, inputOSTFilesList.Count, itemsCnt);
                             if (nodeSubFolder == null)
                             {
                                 NSAlert alert = new NSAlert()
@@ -1367,7 +1350,7 @@ namespace MacMBoxExport
                                 };
                                 alert.RunModal();
                                 
-                                var strErr = String.Format(" Memory allocation error in VC.FillDataForTab2-5 func");
+                                var strErr = " Memory allocation error in VC.FillDataForTab2-5 func";
                                 Log.WriteErrorLog(strErr);
                             }
                             iTotFoldersCountInOST++;
@@ -1375,9 +1358,7 @@ namespace MacMBoxExport
                             nodeSubFolder.State = 2;
                             nodeSubFolder.Parent = node;
 
-                            FolderInfo pstFolderInfo = subfolderInfo;
-                            String fName = folderRoot + "/" + pstFolderInfo.DisplayName;
-                            FillTreeFromOSTFile(fileName, pstFolderInfo, pst, nodeSubFolder, ref Pid, fName, itemType);
+                            FillTreeFromOSTFile(fileName, subfolderInfo, pst, nodeSubFolder, ref Pid, fName, itemType);
                             // A child is added to its parent only after its own subtree is filled.
                             node.leaf.Add(nodeSubFolder);
 
@@ -1459,7 +1440,7 @@ namespace MacMBoxExport
                         };
                         alert.RunModal();
                         
-                        var strErr = String.Format(" Memory allocation error in VC.getDir1 func");
+                        var strErr = " Memory allocation error in VC.getDir1 func";
                         Log.WriteErrorLog(strErr);
                         return;
                     }
