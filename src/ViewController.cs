@@ -353,8 +353,8 @@ namespace MacMBoxExport
             else
                 dtTimeMailMessageMod = dtTimeMailMessage;
 
-            int tot = 0;
-            int tot2 = 0;
+            int totSelected = 0;
+            int totMatched = 0;
             try
             {
                 try
@@ -363,7 +363,7 @@ namespace MacMBoxExport
                     // field, still lets the later filters be tested.
                     if (T31C4 == true)
                     {
-                        tot++;
+                        totSelected++;
 
                         // clean up subject before compare
 
@@ -394,7 +394,7 @@ namespace MacMBoxExport
                             // A case-insensitive substring test; the filter text only has to
                             // appear somewhere in the field.
                             if (strSubMailMessageMod.ToLower().IndexOf(strSubjectLocal.ToLower(), 0) != -1)
-                                tot2++;
+                                totMatched++;
                         }
                     }
                 }
@@ -408,7 +408,7 @@ namespace MacMBoxExport
 
                     if (T31C2 == true)
                     {
-                        tot++;
+                        totSelected++;
 
                         // clean up from before compare
 
@@ -432,7 +432,7 @@ namespace MacMBoxExport
                         if ((strFromMailMessageMod.Length > 0) && (strFromNSLocal.Length > 0))
                         {
                             if (strFromMailMessageMod.ToLower().IndexOf(strFromNSLocal.ToLower(), 0) != -1)
-                                tot2++;
+                                totMatched++;
 
                         }
                     }
@@ -445,7 +445,7 @@ namespace MacMBoxExport
                 {
                     if (T31C3 == true)
                     {
-                        tot++;
+                        totSelected++;
                         // clean up to before compare
 
                         if (strToMailMessageMod.Length > 0)
@@ -470,7 +470,7 @@ namespace MacMBoxExport
                         if ((strToMailMessageMod.Length > 0) && (strToLocal.Length > 0))
                         {
                             if (strToMailMessageMod.ToLower().IndexOf(strToLocal.ToLower(), 0) != -1)
-                                tot2++;
+                                totMatched++;
 
                         }
                     }
@@ -483,7 +483,7 @@ namespace MacMBoxExport
                 {
                     if (T31C1 == true)
                     {
-                        tot++;
+                        totSelected++;
 
                         //check if the data lies between the given dates
                         DateTime cd1 = new DateTime(nsDate1.Year, nsDate1.Month, nsDate1.Day);
@@ -498,7 +498,7 @@ namespace MacMBoxExport
 
                             if (DateTime.Compare(cd, cd2) <= 0)
                             {
-                                tot2++;
+                                totMatched++;
                             }
                         }
                     }
@@ -515,12 +515,12 @@ namespace MacMBoxExport
 
             // No supported filter was active (only date, From, To and Subject are counted here),
             // so the message is not kept.
-            if (tot == 0)
+            if (totSelected == 0)
                 return false;
 
             // Filters are OR'ed: one matching filter out of any number selected is enough to keep
             // the message, so From "a" and Subject "b" keeps a message that matches only "b".
-            if (tot2 >= 1) 
+            if (totMatched >= 1) 
                 return true;
 
             return false;
@@ -1047,19 +1047,19 @@ namespace MacMBoxExport
                                 {
                                     PersonalStorage pst = PersonalStorage.FromFile(file, false);
                                     FolderInfo folderInfo = pst.RootFolder;
-                                    String strTolder = folderInfo.DisplayName;
+                                    String strFolderRoot = folderInfo.DisplayName;
                                     // A root with no display name is passed on as "Root", which
                                     // makes FillTreeFromOSTFile reset strSuperRoot; the shown
                                     // label still uses the real, empty name.
-                                    if (strTolder.Length <= 0)
-                                        strTolder = "Root";
+                                    if (strFolderRoot.Length <= 0)
+                                        strFolderRoot = "Root";
 
                                     iTotFoldersCountInOST = 1;
                                     int itemsCnt = folderInfo.ContentCount;
 
-                                    String tolder = folderInfo.DisplayName + " (" + itemsCnt.ToString() + ")";
+                                    String strFolderLabel = folderInfo.DisplayName + " (" + itemsCnt.ToString() + ")";
 
-                                    nodeRootFolder = new Node(tolder, strTolder, 0, 0, 2, inputOSTFilesList.Count, itemsCnt);
+                                    nodeRootFolder = new Node(strFolderLabel, strFolderRoot, 0, 0, 2, inputOSTFilesList.Count, itemsCnt);
 
 
                                     if (nodeRootFolder == null)
@@ -1076,7 +1076,7 @@ namespace MacMBoxExport
 
                                     nodeLeaf.leaf.Add(nodeRootFolder);
 
-                                    FillTreeFromOSTFile(file, folderInfo, pst, nodeRootFolder, ref Pid, strTolder, 1);
+                                    FillTreeFromOSTFile(file, folderInfo, pst, nodeRootFolder, ref Pid, strFolderRoot, 1);
                                     if (nodeChild == null)
                                         Log.WriteErrorLog("Null reference for " + file + " in VC.FillDataForTab2-4 func");
 
@@ -1152,20 +1152,20 @@ namespace MacMBoxExport
 
                             PersonalStorage pst = null;
                             FolderInfo folderInfo = null;
-                            String strTolder = "";
+                            String strFolderRoot = "";
                             try
                             {
                                 pst = PersonalStorage.FromFile(inp, false);
                                 folderInfo = pst.RootFolder;
-                                strTolder = folderInfo.DisplayName;
-                                if (strTolder.Length <= 0)
-                                    strTolder = "Root";
+                                strFolderRoot = folderInfo.DisplayName;
+                                if (strFolderRoot.Length <= 0)
+                                    strFolderRoot = "Root";
 
 
                                 int itemsCnt = folderInfo.ContentCount;
-                                String tolder = folderInfo.DisplayName + " (" + itemsCnt.ToString() + ")";
+                                String strFolderLabel = folderInfo.DisplayName + " (" + itemsCnt.ToString() + ")";
 
-                                nodeRootFolder = new Node(tolder, strTolder, 0, 0, 2, inputOSTFilesList.Count, itemsCnt);
+                                nodeRootFolder = new Node(strFolderLabel, strFolderRoot, 0, 0, 2, inputOSTFilesList.Count, itemsCnt);
 
                                 if (nodeRootFolder == null)
                                 {
@@ -1191,7 +1191,7 @@ namespace MacMBoxExport
 
                             try
                             {
-                                FillTreeFromOSTFile(inp, folderInfo, pst, nodeRootFolder, ref Pid, strTolder, 2);
+                                FillTreeFromOSTFile(inp, folderInfo, pst, nodeRootFolder, ref Pid, strFolderRoot, 2);
                             }
                             catch (Exception ex)
                             {
@@ -1333,13 +1333,13 @@ namespace MacMBoxExport
                                 return;
 
                             int itemsCnt = subfolderInfo.ContentCount;
-                            String tolder = subfolderInfo.DisplayName + " (" + itemsCnt.ToString() + ")";
+                            String strFolderLabel = subfolderInfo.DisplayName + " (" + itemsCnt.ToString() + ")";
 
                             Tab2StatusUpdateStr = fileName + "-" + subfolderInfo.DisplayName;
                             this.BeginInvokeOnMainThread(Tab2ScanInProgressStatusUpdate);
 
                             String fName = folderRoot + "/" + subfolderInfo.DisplayName;
-                            Node nodeSubFolder = new Node(tolder, fName, Pid, nodeId, itemType, inputOSTFilesList.Count, itemsCnt);
+                            Node nodeSubFolder = new Node(strFolderLabel, fName, Pid, nodeId, itemType, inputOSTFilesList.Count, itemsCnt);
                             if (nodeSubFolder == null)
                             {
                                 NSAlert alert = new NSAlert()
