@@ -932,17 +932,17 @@ namespace MacMBoxExport
                                 // The relative path after the chosen directory, split on '/'; the
                                 // last element is the file name, which is why both loops stop at
                                 // Length - 1.
-                                string[] stringSeparators = getSubDirInfo(SubStrRemove, file);
-                                if (stringSeparators == null)
+                                string[] pathParts = getSubDirInfo(SubStrRemove, file);
+                                if (pathParts == null)
                                     return 1;
 
                                 if (isFound == 1)
                                 {
                                     PidItem = PidDir;
                                     nodeParent = superNode;
-                                    for (int i1 = iFoundIndex; i1 < stringSeparators.Length - 1; i1++)
+                                    for (int i1 = iFoundIndex; i1 < pathParts.Length - 1; i1++)
                                     {
-                                        nodeChild = new Node(stringSeparators[i1], stringSeparators[i1], Pid, PidItem, 1, 0, 0);
+                                        nodeChild = new Node(pathParts[i1], pathParts[i1], Pid, PidItem, 1, 0, 0);
                                         if (nodeChild == null)
                                         {
                                             NSAlert alert = new NSAlert()
@@ -973,13 +973,13 @@ namespace MacMBoxExport
                                 {
                                     PidItem = PidDir;
                                     nodeParent = nodeDir;
-                                    for (int i1 = 0; i1 < stringSeparators.Length - 1; i1++)
+                                    for (int i1 = 0; i1 < pathParts.Length - 1; i1++)
                                     {
-                                        if (stringSeparators[i1] == fileInfo.Name)
+                                        if (pathParts[i1] == fileInfo.Name)
                                             break;
 
 
-                                        nodeChild = new Node(stringSeparators[i1], stringSeparators[i1], Pid, PidItem, 1, 0, 0);
+                                        nodeChild = new Node(pathParts[i1], pathParts[i1], Pid, PidItem, 1, 0, 0);
                                         if (nodeChild == null)
                                         {
                                             NSAlert alert = new NSAlert()
@@ -1250,11 +1250,11 @@ namespace MacMBoxExport
                 if (nodeFound == null)
                     return 0;
 
-                String[] stringSeparators = getSubDirInfo(root, file);
+                String[] pathParts = getSubDirInfo(root, file);
                 int i1 = 0;
-                for (; i1 < stringSeparators.Length - 1; i1++)
+                for (; i1 < pathParts.Length - 1; i1++)
                 {
-                    Node nodeNext = nodeFound.NodeList.Find(x => x.Name == stringSeparators[i1]);
+                    Node nodeNext = nodeFound.NodeList.Find(x => x.Name == pathParts[i1]);
                     if (nodeNext == null)
                         break;
                     nodeFound = nodeNext;
@@ -1391,8 +1391,8 @@ namespace MacMBoxExport
                 String SubStrRemove = file.Remove(0, (intLen + 1));
 
                 char[] charSeparators = new char[] { '/' };
-                string[] stringSeparators = SubStrRemove.Split(charSeparators);
-                return stringSeparators;
+                string[] pathParts = SubStrRemove.Split(charSeparators);
+                return pathParts;
             }
             catch (Exception e)
             {
